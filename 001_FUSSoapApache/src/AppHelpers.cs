@@ -100,10 +100,14 @@ namespace FUSSoapApache
         }
 
 
+        // The accept loop and the socket callbacks log at the same time; one writer at a time.
+        private static readonly object logLock = new object();
+
         public static void TrcLogA(string sDesc, string sLogString)
         {
             string strFilePath = string.Format(@ExchangeParameters.grandParent + "\\FU-LOG\\A{0:yyyyMMdd}.log", DateTime.Now);
 
+            lock (logLock)
             using (StreamWriter sw = File.AppendText(strFilePath))
             {
                 sw.WriteLine("{0} {1}", sDesc.PadRight(4), sLogString);
@@ -834,7 +838,7 @@ namespace FUSSoapApache
             string errMsg = "";
             string strOut = "";
 
-            if (valnelia.webdata.ReadWebFileToString(WebParams.UriWebIni, "lc.txt", out strOut, out errMsg))
+            if (valnelia.webdata.ReadWebFileToString(RegParams.UriWebIni, "lc.txt", out strOut, out errMsg))
             {
                 if (AppHelpers.PopulateLc(errMsg, dtLc, sOib) > 0)
                 {

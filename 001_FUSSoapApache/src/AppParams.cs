@@ -1,6 +1,6 @@
 namespace FUSSoapApache
 {
-    public static class AppParams
+    public static class AppParameters
     {
         /// <summary>
         /// Default port. Main also uses 41747 as its fallback, and it is the designer value in the

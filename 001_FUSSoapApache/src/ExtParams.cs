@@ -1,6 +1,6 @@
 namespace FUSSoapApache
 {
-    public static class ExtParams
+    public static class ExchangeParameters
     {
         public static bool bDescRacun = false;
         public static bool bDescPProstora = false;

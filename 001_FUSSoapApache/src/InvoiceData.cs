@@ -6,7 +6,7 @@ namespace FUSSoapApache
     /// Header of the invoice being built. The fields are static, so only one invoice can be held at
     /// a time.
     /// </summary>
-    public static class InvoiceHeader
+    public static class InvoiceHeaderData
     {
         public static string Oib = ""; 
         public static string DatVrijeme = "";
@@ -21,7 +21,7 @@ namespace FUSSoapApache
         public static bool bElekNaprava = true;
     }
 
-    public static class InvoiceData
+    public static class ReceiptData
     {
         public static string IznosUkupno = "";
         public static string ZaPlacilo = "";
@@ -52,9 +52,9 @@ namespace FUSSoapApache
         public static string RefVkrDatum = "";   // 20.9.17.
     }
 
-    public class VatBreakdown
+    public class VatRateData
     {
-        public VatBreakdown() { }
+        public VatRateData() { }
         /// <summary>
         /// The three arrays are parallel, with one rate, base and amount per index. There are
         /// twenty slots, so an index of 20 or more throws IndexOutOfRangeException. The fields are
@@ -64,11 +64,11 @@ namespace FUSSoapApache
         public static string[] Osnovica = new string[20];        // String array
         public static string[] Iznos = new string[20];        // String array
     }
-    public class OtherTaxBreakdown
+    public class FlatRateData
     {
-        public OtherTaxBreakdown() { }
+        public FlatRateData() { }
         /// <summary>
-        /// Same layout and twenty-slot limit as VatBreakdown.
+        /// Same layout and twenty-slot limit as VatRateData.
         /// </summary>
         public static string[] Stopa = new string[20];        // String array
         public static string[] Osnovica = new string[20];        // String array
@@ -90,7 +90,7 @@ namespace FUSSoapApache
         public static decimal IznosNePodlOpor = 0.00M;
     }
 
-    public static class XmlState
+    public static class XmlScanState
     {
         /// <summary>
         /// Parsing position and state kept in static fields, shared by every caller.

@@ -8,7 +8,7 @@ namespace FUSSoapApache
     /// One shared set of file state per process. Handling two files at once would overwrite each
     /// other's values.
     /// </summary>
-    public static class InvoiceFileParams
+    public static class ReceiptReferenceData
     {
 
         public static string sFilePath = "";  //str0

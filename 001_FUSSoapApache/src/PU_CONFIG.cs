@@ -47,7 +47,7 @@ namespace FUSSoapApache
             textBoxPwdConfig.Text = RegParams.PwdConfig;   // password za pristup i update parametara
             // The value must lie in the designer range 1 to 64000, or setting it throws
             // ArgumentOutOfRangeException.
-            numPort.Value = (decimal)AppParams.iPort;
+            numPort.Value = (decimal)AppParameters.iPort;
         }
 
         private void button2_Click(object sender, System.EventArgs e)
@@ -107,7 +107,7 @@ namespace FUSSoapApache
         {
             // The port changes in memory before the registry write, so it changes even when the
             // key cannot be created.
-            AppParams.iPort = (int)numPort.Value;
+            AppParameters.iPort = (int)numPort.Value;
             RegistryKey reg_key = Registry.CurrentUser.CreateSubKey("SOFTWARE\\MIVAREL\\FUSOAP\\VER.01");
             if (reg_key != null)
             {
@@ -118,7 +118,7 @@ namespace FUSSoapApache
                 reg_key.SetValue("PwdConfig", (string)RegParams.EncodedPwdConfig);
                 // The port is stored as text. Main parses it with int.TryParse and falls back to
                 // 41747.
-                reg_key.SetValue("sPort", (string)AppParams.iPort.ToString());
+                reg_key.SetValue("sPort", (string)AppParameters.iPort.ToString());
                 reg_key.Close();
             }
             else MessageBox.Show("Error - problem sa Registry parametrima ??");

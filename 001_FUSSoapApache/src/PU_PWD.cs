@@ -32,7 +32,7 @@ namespace FUSSoapApache
             // Settings open only when iPwdCall is 1 and the entry exactly equals
             // RegParams.PwdConfig. Every exit resets the flag to 0, so each caller must set it
             // again before showing this form.
-            if (ExtParams.iPwdCall == 1)
+            if (ExchangeParameters.iPwdCall == 1)
             {
                 if (textPwd.Text == RegParams.PwdConfig)
                 {
@@ -42,7 +42,7 @@ namespace FUSSoapApache
                 else
                     MessageBox.Show("Vnesli ste napačno geslo");
             }
-            ExtParams.iPwdCall = 0;
+            ExchangeParameters.iPwdCall = 0;
             this.Close();
         }
 

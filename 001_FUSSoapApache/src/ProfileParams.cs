@@ -4,7 +4,7 @@ namespace FUSSoapApache
     /// Static fields with empty defaults. Every caller shares one copy, and values stay until they
     /// are overwritten.
     /// </summary>
-    public static class ProfileParams
+    public static class BusinessPremiseData
     {
         public static string Oib = "";
         public static string OznakaPoslProstora = "";

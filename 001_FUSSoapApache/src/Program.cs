@@ -27,19 +27,19 @@ namespace FUSSoapApache
 
             // Folders sit beside the executable's folder, not inside it. For an exe in C:\POS\bin
             // they are C:\POS\FU-IN, C:\POS\FU-OUT and C:\POS\FU-LOG.
-            ExtParams.grandParent = Path.GetDirectoryName(th);
+            ExchangeParameters.grandParent = Path.GetDirectoryName(th);
 
-            ExtParams.sInDir = ExtParams.grandParent + @"\FU-IN";
-            ExtParams.sOutDir = ExtParams.grandParent + @"\FU-OUT";
-            ExtParams.sLogDir = ExtParams.grandParent + @"\FU-LOG";
+            ExchangeParameters.sInDir = ExchangeParameters.grandParent + @"\FU-IN";
+            ExchangeParameters.sOutDir = ExchangeParameters.grandParent + @"\FU-OUT";
+            ExchangeParameters.sLogDir = ExchangeParameters.grandParent + @"\FU-LOG";
 
             // This runs before the single-instance check, so a second launch still does this
             // cleanup.
             AppHelpers.DelRenamedFiles(th);
 
-            if (!Directory.Exists(ExtParams.sInDir)) Directory.CreateDirectory(ExtParams.sInDir);
-            if (!Directory.Exists(ExtParams.sOutDir)) Directory.CreateDirectory(ExtParams.sOutDir);
-            if (!Directory.Exists(ExtParams.sLogDir)) Directory.CreateDirectory(ExtParams.sLogDir);
+            if (!Directory.Exists(ExchangeParameters.sInDir)) Directory.CreateDirectory(ExchangeParameters.sInDir);
+            if (!Directory.Exists(ExchangeParameters.sOutDir)) Directory.CreateDirectory(ExchangeParameters.sOutDir);
+            if (!Directory.Exists(ExchangeParameters.sLogDir)) Directory.CreateDirectory(ExchangeParameters.sLogDir);
 
             //
             //Inicijalizacija parametara
@@ -63,7 +63,7 @@ namespace FUSSoapApache
                 string ss = (string)reg_key.GetValue("sPort", "41747");
                 // TryParse sets the out field to 0 on failure, so the explicit 41747 is needed for
                 // a non-numeric value.
-                if (!int.TryParse(ss, out AppParams.iPort)) AppParams.iPort = 41747;
+                if (!int.TryParse(ss, out AppParameters.iPort)) AppParameters.iPort = 41747;
 
                 reg_key.Close();
             }

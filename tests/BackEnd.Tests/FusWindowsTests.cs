@@ -1,0 +1,163 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Windows.Forms;
+using FUSSoapApache;
+using Microsoft.Win32;
+using Xunit;
+
+namespace BackEnd.Tests
+{
+    /// <summary>001_FUSSoapApache: its tray menu, settings windows and a whole start.</summary>
+    public class FusWindowsTests : IDisposable
+    {
+        const string Key = @"SOFTWARE\MIVAREL\FUSOAP\VER.01";
+        const string RunKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
+        readonly KeptKey kept = new KeptKey(Key);
+
+        public void Dispose() { kept.Dispose(); }
+
+        static void Settings(Action<Form> act)
+        {
+            PU_CONFIG f = new PU_CONFIG();
+            f.Show();
+            Application.DoEvents();
+            try { act(f); }
+            finally { f.Close(); f.Dispose(); }
+        }
+
+        [Fact]
+        public void NastavitveWithStoredPasswordOpensSettings()
+        {
+            RegParams.PwdConfig = "tajno";
+            AppParameters.iPort = 41747;
+            ContextMenuStrip menu = new ContextMenus().Create();
+            string shown = null;
+            var opened = Ui.Modal(() => Ui.MenuItem(menu, "Nastavitve").PerformClick(), f =>
+            {
+                if (f is PU_PWD) { Ui.Find<TextBox>(f, "textPwd").Text = "tajno"; Ui.Click(f, "buttonPwd"); }
+                else if (f is PU_CONFIG)
+                {
+                    shown = Ui.Find<NumericUpDown>(f, "numPort").Value + " " + Ui.Find<TextBox>(f, "textBoxPwdConfig").Text;
+                    f.Close();
+                }
+            });
+            Assert.Equal("41747 tajno", shown);
+            Assert.Equal(0, ExchangeParameters.iPwdCall);
+        }
+
+        [Fact]
+        public void NastavitveWithWrongPasswordShowsMessageOnly()
+        {
+            RegParams.PwdConfig = "tajno";
+            ContextMenuStrip menu = new ContextMenus().Create();
+            var opened = Ui.Modal(() => Ui.MenuItem(menu, "Nastavitve").PerformClick(), f =>
+            {
+                if (f is PU_PWD) { Ui.Find<TextBox>(f, "textPwd").Text = "narobe"; Ui.Click(f, "buttonPwd"); }
+                else f.Close();
+            });
+            Assert.Equal(2, opened.Count);
+            Assert.IsType<PU_PWD>(opened[0]);
+            Assert.Contains("MessageBox", opened[1].GetType().Name);
+        }
+
+        [Fact]
+        public void VizitkaShowsAssemblyInformation()
+        {
+            ContextMenuStrip menu = new ContextMenus().Create();
+            string shown = null;
+            Ui.Modal(() => Ui.MenuItem(menu, "Vizitka").PerformClick(), f =>
+            {
+                shown = string.Join("|", f.Controls.Cast<Control>().Where(c => !(c is Button)).Select(c => c.Text));
+                Ui.Click(f, "okButton");
+            });
+            Assert.Equal("FUSSoap-Apache|Verzija 1.0.0.0|Copyright © MIVAREL 2018|MIVAREL|WEB Interface izmenjava računa", shown);
+        }
+
+        [Fact]
+        public void SaveWritesPortAndEncodedPassword()
+        {
+            Settings(f =>
+            {
+                Ui.Find<NumericUpDown>(f, "numPort").Value = 41999;
+                Ui.Find<TextBox>(f, "textBoxPwdConfig").Text = "novo";
+                Ui.Click(f, "buttonSpremiConf");
+            });
+            using (RegistryKey k = Registry.CurrentUser.OpenSubKey(Key))
+            {
+                Assert.Equal("41999", k.GetValue("sPort"));
+                string stored = (string)k.GetValue("PwdConfig");
+                Assert.NotEqual("novo", stored);
+                Assert.Equal("novo", AppHelpers.HexToStr(AppHelpers.DecodeFom(stored)));
+            }
+            Assert.Equal(41999, AppParameters.iPort);
+        }
+
+        [Fact]
+        public void KeyboardStartsOskStandIn()
+        {
+            string log = Path.Combine(Net.TempDir(), "osk.log");
+            Environment.SetEnvironmentVariable("WINDIR", Path.Combine(Ui.RepoDir(), "stubs", "windows"));
+            Environment.SetEnvironmentVariable("OSK_LOG", log);
+            Settings(f => Ui.Click(f, "button2"));
+            Net.WaitFor(() => File.Exists(log), 10000);
+            Assert.StartsWith("osk.exe stand-in started", File.ReadAllText(log));
+        }
+
+        [Fact]
+        public void AutostartBoxWritesAndRemovesRunValue()
+        {
+            Registry.CurrentUser.CreateSubKey(RunKey).Close();
+            Settings(f =>
+            {
+                CheckBox box = Ui.Find<CheckBox>(f, "checkAutoStart");
+                box.Checked = true;
+                using (RegistryKey k = Registry.CurrentUser.OpenSubKey(RunKey))
+                    Assert.Equal(Application.ExecutablePath, k.GetValue("FUSSoap-Apache"));
+                box.Checked = false;
+                using (RegistryKey k = Registry.CurrentUser.OpenSubKey(RunKey))
+                    Assert.Null(k.GetValue("FUSSoap-Apache"));
+            });
+        }
+
+        /// <summary>
+        /// The whole program: Save in the settings stores a port, the program started from a copy
+        /// makes its folders beside its own, opens the listener on that port of the machine
+        /// address and answers a receipt.
+        /// </summary>
+        [Fact]
+        public void StartReadsSavedPortMakesFoldersAndListens()
+        {
+            int port = Net.FreePort();
+            Settings(f =>
+            {
+                Ui.Find<NumericUpDown>(f, "numPort").Value = port;
+                Ui.Click(f, "buttonSpremiConf");
+            });
+            string root = Net.TempDir("bin");
+            string from = Path.GetDirectoryName(typeof(AppHelpers).Assembly.Location);
+            foreach (string n in new[] { "FUSSoapApache.exe" }.Concat(Directory.GetFiles(from, "System.*.dll").Select(Path.GetFileName)))
+                File.Copy(Path.Combine(from, n), Path.Combine(root, "bin", n));
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(root, "bin", "FUSSoapApache.exe") + "\"");
+            psi.UseShellExecute = false;
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process p = Process.Start(psi))
+            {
+                try
+                {
+                    IPAddress ip = IPAddress.Parse(AppHelpers.GetLocalIPAddress());
+                    Net.WaitFor(() => Net.CanConnect(ip, port), 30000);
+                    Assert.True(Directory.Exists(Path.Combine(root, "FU-IN")));
+                    Assert.True(Directory.Exists(Path.Combine(root, "FU-OUT")));
+                    Assert.True(Directory.Exists(Path.Combine(root, "FU-LOG")));
+                    string reply = Net.Send(ip, port, FusTests.Msg("D140" + "0C" + FusTests.Idst + "2018-07-10T10:20:30", "IDST12345678"), Encoding.UTF8);
+                    Assert.Equal("ERROR missing IDŠT PHP format??", reply);
+                }
+                finally { p.Kill(); }
+            }
+        }
+    }
+}

@@ -1,0 +1,197 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BackEnd.Tests
+{
+    /// <summary>
+    /// What the tests of all three programs share: a free loopback port, a client that sends one
+    /// message and reads the answer up to the close, temporary folders and private members.
+    /// </summary>
+    public static class Net
+    {
+        public static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        /// <summary>Starts a listener's blocking StartListening on a background thread.</summary>
+        public static int Listen(Action<IPAddress, int> startListening)
+        {
+            int port = FreePort();
+            Thread t = new Thread(() => startListening(IPAddress.Loopback, port));
+            t.IsBackground = true;
+            t.Start();
+            WaitFor(() => CanConnect(port), 10000);
+            return port;
+        }
+
+        public static bool CanConnect(int port) { return CanConnect(IPAddress.Loopback, port); }
+
+        public static bool CanConnect(IPAddress ip, int port)
+        {
+            try { using (TcpClient c = new TcpClient()) { c.Connect(ip, port); return true; } }
+            catch (SocketException) { return false; }
+        }
+
+        /// <summary>Sends text, then reads until the server closes or sends what waitFor asks.</summary>
+        public static string Send(int port, string text, Encoding enc, Func<string, bool> done = null)
+        {
+            return Send(IPAddress.Loopback, port, text, enc, done);
+        }
+
+        public static string Send(IPAddress ip, int port, string text, Encoding enc, Func<string, bool> done = null)
+        {
+            using (TcpClient c = new TcpClient())
+            {
+                c.Connect(ip, port);
+                c.ReceiveTimeout = 10000;
+                NetworkStream s = c.GetStream();
+                byte[] b = enc.GetBytes(text);
+                s.Write(b, 0, b.Length);
+                MemoryStream ms = new MemoryStream();
+                byte[] buf = new byte[4096];
+                while (true)
+                {
+                    int n = s.Read(buf, 0, buf.Length);
+                    if (n <= 0) break;
+                    ms.Write(buf, 0, n);
+                    if (done != null && done(enc.GetString(ms.ToArray()))) break;
+                }
+                return enc.GetString(ms.ToArray());
+            }
+        }
+
+        public static void WaitFor(Func<bool> cond, int ms)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!cond())
+            {
+                if (DateTime.Now > end) throw new TimeoutException();
+                Thread.Sleep(50);
+            }
+        }
+
+        public static string TempDir(params string[] subDirs)
+        {
+            string d = Path.Combine(Path.GetTempPath(), "backend-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(d);
+            foreach (string s in subDirs) Directory.CreateDirectory(Path.Combine(d, s));
+            return d;
+        }
+    }
+
+    public static class Priv
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        public static T Get<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, All).GetValue(o);
+        }
+
+        public static void Call(object o, string name)
+        {
+            o.GetType().GetMethod(name, All).Invoke(o, new object[] { o, EventArgs.Empty });
+        }
+    }
+}
+
+namespace BackEnd.Tests
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// Drives modal windows the way a user does: while start() runs its dialogs, every window
+    /// that opens is handed to onOpen inside the message loop, where a test reads it, types into
+    /// it and clicks its buttons.
+    /// </summary>
+    public static class Ui
+    {
+        public static List<Form> Modal(Action start, Action<Form> onOpen)
+        {
+            List<Form> seen = new List<Form>();
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+            t.Interval = 100;
+            t.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (seen.Contains(f) || !f.Visible) continue;
+                    seen.Add(f);
+                    Form form = f;
+                    form.BeginInvoke(new Action(() => onOpen(form)));
+                }
+            };
+            t.Start();
+            try { start(); }
+            finally { t.Stop(); t.Dispose(); }
+            return seen;
+        }
+
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        public static void Click(Control parent, string name)
+        {
+            Find<Button>(parent, name).PerformClick();
+        }
+
+        public static ToolStripItem MenuItem(ContextMenuStrip menu, string text)
+        {
+            return menu.Items.Cast<ToolStripItem>().First(i => i.Text == text);
+        }
+
+        /// <summary>The repository's folder, found from the test assembly's place.</summary>
+        public static string RepoDir()
+        {
+            string d = Path.GetDirectoryName(new Uri(typeof(Ui).Assembly.CodeBase).LocalPath);
+            while (!Directory.Exists(Path.Combine(d, "stubs"))) d = Path.GetDirectoryName(d);
+            return d;
+        }
+    }
+}
+
+namespace BackEnd.Tests
+{
+    using System.Collections.Generic;
+    using Microsoft.Win32;
+
+    /// <summary>Puts the values of an HKCU key back as they were when the test began.</summary>
+    public sealed class KeptKey : IDisposable
+    {
+        readonly string key;
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        public KeptKey(string key)
+        {
+            this.key = key;
+            using (RegistryKey k = Registry.CurrentUser.OpenSubKey(key))
+                if (k != null) foreach (string n in k.GetValueNames()) values[n] = k.GetValue(n);
+        }
+
+        public void Dispose()
+        {
+            using (RegistryKey k = Registry.CurrentUser.CreateSubKey(key))
+            {
+                foreach (string n in k.GetValueNames()) if (!values.ContainsKey(n)) k.DeleteValue(n);
+                foreach (KeyValuePair<string, object> v in values) k.SetValue(v.Key, v.Value);
+            }
+        }
+    }
+}
