@@ -15,19 +15,11 @@ namespace BackEnd.Tests
     public class FusWindowsTests : IDisposable
     {
         const string Key = @"SOFTWARE\MIVAREL\FUSOAP\VER.01";
-        const string RunKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
         readonly KeptKey kept = new KeptKey(Key);
 
         public void Dispose() { kept.Dispose(); }
 
-        static void Settings(Action<Form> act)
-        {
-            PU_CONFIG f = new PU_CONFIG();
-            f.Show();
-            Application.DoEvents();
-            try { act(f); }
-            finally { f.Close(); f.Dispose(); }
-        }
+        static void Settings(Action<Form> act) { Ui.Shown(new PU_CONFIG(), act); }
 
         [Fact]
         public void NastavitveWithStoredPasswordOpensSettings()
@@ -36,15 +28,7 @@ namespace BackEnd.Tests
             AppParameters.iPort = 41747;
             ContextMenuStrip menu = new ContextMenus().Create();
             string shown = null;
-            var opened = Ui.Modal(() => Ui.MenuItem(menu, "Nastavitve").PerformClick(), f =>
-            {
-                if (f is PU_PWD) { Ui.Find<TextBox>(f, "textPwd").Text = "tajno"; Ui.Click(f, "buttonPwd"); }
-                else if (f is PU_CONFIG)
-                {
-                    shown = Ui.Find<NumericUpDown>(f, "numPort").Value + " " + Ui.Find<TextBox>(f, "textBoxPwdConfig").Text;
-                    f.Close();
-                }
-            });
+            Ui.ThroughPassword(menu, "Nastavitve", "tajno", f => shown = Ui.PortAndPassword(f));
             Assert.Equal("41747 tajno", shown);
             Assert.Equal(0, ExchangeParameters.iPwdCall);
         }
@@ -54,11 +38,7 @@ namespace BackEnd.Tests
         {
             RegParams.PwdConfig = "tajno";
             ContextMenuStrip menu = new ContextMenus().Create();
-            var opened = Ui.Modal(() => Ui.MenuItem(menu, "Nastavitve").PerformClick(), f =>
-            {
-                if (f is PU_PWD) { Ui.Find<TextBox>(f, "textPwd").Text = "narobe"; Ui.Click(f, "buttonPwd"); }
-                else f.Close();
-            });
+            var opened = Ui.ThroughPassword(menu, "Nastavitve", "narobe", f => { });
             Assert.Equal(2, opened.Count);
             Assert.IsType<PU_PWD>(opened[0]);
             Assert.Contains("MessageBox", opened[1].GetType().Name);
@@ -97,30 +77,9 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void KeyboardStartsOskStandIn()
+        public void KeyboardAndAutostartInSettings()
         {
-            string log = Path.Combine(Net.TempDir(), "osk.log");
-            Environment.SetEnvironmentVariable("WINDIR", Path.Combine(Ui.RepoDir(), "stubs", "windows"));
-            Environment.SetEnvironmentVariable("OSK_LOG", log);
-            Settings(f => Ui.Click(f, "button2"));
-            Net.WaitFor(() => File.Exists(log), 10000);
-            Assert.StartsWith("osk.exe stand-in started", File.ReadAllText(log));
-        }
-
-        [Fact]
-        public void AutostartBoxWritesAndRemovesRunValue()
-        {
-            Registry.CurrentUser.CreateSubKey(RunKey).Close();
-            Settings(f =>
-            {
-                CheckBox box = Ui.Find<CheckBox>(f, "checkAutoStart");
-                box.Checked = true;
-                using (RegistryKey k = Registry.CurrentUser.OpenSubKey(RunKey))
-                    Assert.Equal(Application.ExecutablePath, k.GetValue("FUSSoap-Apache"));
-                box.Checked = false;
-                using (RegistryKey k = Registry.CurrentUser.OpenSubKey(RunKey))
-                    Assert.Null(k.GetValue("FUSSoap-Apache"));
-            });
+            Settings(Ui.KeyboardAndAutostart);
         }
 
         /// <summary>
@@ -137,14 +96,8 @@ namespace BackEnd.Tests
                 Ui.Find<NumericUpDown>(f, "numPort").Value = port;
                 Ui.Click(f, "buttonSpremiConf");
             });
-            string root = Net.TempDir("bin");
-            string from = Path.GetDirectoryName(typeof(AppHelpers).Assembly.Location);
-            foreach (string n in new[] { "FUSSoapApache.exe" }.Concat(Directory.GetFiles(from, "System.*.dll").Select(Path.GetFileName)))
-                File.Copy(Path.Combine(from, n), Path.Combine(root, "bin", n));
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(root, "bin", "FUSSoapApache.exe") + "\"");
-            psi.UseShellExecute = false;
-            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (Process p = Process.Start(psi))
+            string root = Net.TempDir();
+            using (Process p = Ui.StartCopy(typeof(AppHelpers).Assembly, root))
             {
                 try
                 {

@@ -142,6 +142,53 @@ namespace BackEnd.Tests
             return seen;
         }
 
+        /// <summary>
+        /// The tray's settings item: types the password into PU_PWD and confirms it; a PU_CONFIG
+        /// that opens is handed to onSettings and closed, any other window is closed.
+        /// Returns the windows that opened, in order.
+        /// </summary>
+        public static List<Form> ThroughPassword(ContextMenuStrip menu, string item, string password, Action<Form> onSettings)
+        {
+            return Modal(() => MenuItem(menu, item).PerformClick(), f =>
+            {
+                if (f.GetType().Name == "PU_PWD") { Find<TextBox>(f, "textPwd").Text = password; Click(f, "buttonPwd"); }
+                else
+                {
+                    if (f.GetType().Name == "PU_CONFIG") onSettings(f);
+                    f.Close();
+                }
+            });
+        }
+
+        /// <summary>
+        /// The settings window's Keyboard button starts the osk stand-in from WINDIR, and its
+        /// autostart box writes and removes the Run value (named FUSSoap-Apache in all three).
+        /// </summary>
+        public static void KeyboardAndAutostart(Form settings)
+        {
+            const string run = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
+            string log = Path.Combine(Net.TempDir(), "osk.log");
+            Environment.SetEnvironmentVariable("WINDIR", Path.Combine(RepoDir(), "stubs", "windows"));
+            Environment.SetEnvironmentVariable("OSK_LOG", log);
+            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(run).Close();
+            Click(settings, "button2");
+            CheckBox box = Find<CheckBox>(settings, "checkAutoStart");
+            box.Checked = true;
+            using (Microsoft.Win32.RegistryKey k = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(run))
+                Assert.Equal(Application.ExecutablePath, k.GetValue("FUSSoap-Apache"));
+            box.Checked = false;
+            using (Microsoft.Win32.RegistryKey k = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(run))
+                Assert.Null(k.GetValue("FUSSoap-Apache"));
+            Net.WaitFor(() => File.Exists(log), 10000);
+            Assert.StartsWith("osk.exe stand-in started", File.ReadAllText(log));
+        }
+
+        /// <summary>Port and password as the settings window shows them.</summary>
+        public static string PortAndPassword(Form settings)
+        {
+            return Find<NumericUpDown>(settings, "numPort").Value + " " + Find<TextBox>(settings, "textBoxPwdConfig").Text;
+        }
+
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
@@ -155,6 +202,32 @@ namespace BackEnd.Tests
         public static ToolStripItem MenuItem(ContextMenuStrip menu, string text)
         {
             return menu.Items.Cast<ToolStripItem>().First(i => i.Text == text);
+        }
+
+        /// <summary>Shows a window as the program does, hands it to act, then closes it.</summary>
+        public static void Shown(Form f, Action<Form> act)
+        {
+            f.Show();
+            Application.DoEvents();
+            try { act(f); }
+            finally { f.Close(); f.Dispose(); }
+        }
+
+        /// <summary>
+        /// Starts a copy of a whole program (its exe and the libraries beside it) from root\bin
+        /// under Mono, so that the program makes its folders in root.
+        /// </summary>
+        public static System.Diagnostics.Process StartCopy(System.Reflection.Assembly program, string root)
+        {
+            string from = Path.GetDirectoryName(new Uri(program.CodeBase).LocalPath);
+            string exe = Path.GetFileName(new Uri(program.CodeBase).LocalPath);
+            Directory.CreateDirectory(Path.Combine(root, "bin"));
+            foreach (string n in new[] { exe }.Concat(Directory.GetFiles(from, "System.*.dll").Select(Path.GetFileName)))
+                File.Copy(Path.Combine(from, n), Path.Combine(root, "bin", n));
+            System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(root, "bin", exe) + "\"");
+            psi.UseShellExecute = false;
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            return System.Diagnostics.Process.Start(psi);
         }
 
         /// <summary>The repository's folder, found from the test assembly's place.</summary>

@@ -1,0 +1,22 @@
+namespace PUSSoapApache.Properties
+{
+    /// <summary>
+    /// Strongly typed access to Resources.resx: the tray icon.
+    /// </summary>
+    internal class Resources
+    {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        internal static global::System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (resourceMan == null)
+                    resourceMan = new global::System.Resources.ResourceManager("PUSSoapApache.Properties.Resources", typeof(Resources).Assembly);
+                return resourceMan;
+            }
+        }
+
+        internal static global::System.Drawing.Icon PUSSoap_prod { get { return (global::System.Drawing.Icon)ResourceManager.GetObject("PUSSoap_prod"); } }
+    }
+}
