@@ -118,7 +118,7 @@ namespace PRNAndroid
             // apar.iPort changes in memory even if the registry write below fails.
             apar.iPort = (int)numPort.Value;
 
-            var subKey = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\MIVAREL\PUSOAP\VER.01");
+            var subKey = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\ELNOTRA_DG\xprog\Params");
 
             if (subKey != null)
             {

@@ -124,13 +124,14 @@ namespace BackEnd.Tests
         public static List<Form> Modal(Action start, Action<Form> onOpen)
         {
             List<Form> seen = new List<Form>();
+            List<Form> before = Application.OpenForms.Cast<Form>().ToList();
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
             t.Interval = 100;
             t.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (seen.Contains(f) || !f.Visible) continue;
+                    if (seen.Contains(f) || before.Contains(f) || !f.Visible) continue;
                     seen.Add(f);
                     Form form = f;
                     form.BeginInvoke(new Action(() => onOpen(form)));
