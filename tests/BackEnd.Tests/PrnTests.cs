@@ -92,13 +92,13 @@ namespace BackEnd.Tests
                     string slot = null;
                     Ui.Modal(() => Ui.Click(settings, "btnPrn" + n), f =>
                     {
-                        slot = Ui.Find<Label>(f, "lblPrn").Text;
+                        slot = Ui.Find<Label>(f, "lblPrn").Text + " " + Ui.Find<NumericUpDown>(f, "numSkip").Value;
                         Ui.Find<TextBox>(f, "txtPrinter").Text = "Printer " + n;
                         Ui.Find<NumericUpDown>(f, "numSkip").Value = n;
                         Ui.Click(f, "btnSave");
                         f.Close();
                     });
-                    Assert.Equal("PRN" + n, slot);
+                    Assert.Equal("PRN" + n + " 3", slot);
                     Assert.Equal("Printer " + n, Ui.Find<TextBox>(settings, "txtPrn" + n).Text);
                 }
             });
@@ -179,8 +179,11 @@ namespace BackEnd.Tests
             Ui.Shown(new PU_CONFIG(), f =>
             {
                 Ui.Find<NumericUpDown>(f, "numPort").Value = p;
+                Ui.Find<TextBox>(f, "textBoxPwdConfig").Text = "nova";
                 Ui.Click(f, "buttonSpremiConf");
             });
+            using (RegistryKey k = Registry.CurrentUser.OpenSubKey(Key))
+                Assert.Equal("nova", utt.HexToStr(utt.DecodeFom((string)k.GetValue("PwdConfig"))));
             string root = Net.TempDir();
             using (Process proc = Ui.StartCopy(typeof(utt).Assembly, root))
             {
