@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -13,7 +12,7 @@ namespace BackEnd.Tests
 {
     /// <summary>
     /// What the tests of all three programs share: a free loopback port, a client that sends one
-    /// message and reads the answer up to the close, temporary folders and private members.
+    /// message and reads the answer up to the close, temporary folders.
     /// </summary>
     public static class Net
     {
@@ -45,13 +44,13 @@ namespace BackEnd.Tests
             catch (SocketException) { return false; }
         }
 
-        /// <summary>Sends text, then reads until the server closes or sends what waitFor asks.</summary>
-        public static string Send(int port, string text, Encoding enc, Func<string, bool> done = null)
+        /// <summary>Sends text as a client does, then reads the answer until the server closes.</summary>
+        public static string Send(int port, string text, Encoding enc)
         {
-            return Send(IPAddress.Loopback, port, text, enc, done);
+            return Send(IPAddress.Loopback, port, text, enc);
         }
 
-        public static string Send(IPAddress ip, int port, string text, Encoding enc, Func<string, bool> done = null)
+        public static string Send(IPAddress ip, int port, string text, Encoding enc)
         {
             using (TcpClient c = new TcpClient())
             {
@@ -67,7 +66,6 @@ namespace BackEnd.Tests
                     int n = s.Read(buf, 0, buf.Length);
                     if (n <= 0) break;
                     ms.Write(buf, 0, n);
-                    if (done != null && done(enc.GetString(ms.ToArray()))) break;
                 }
                 return enc.GetString(ms.ToArray());
             }
@@ -89,21 +87,6 @@ namespace BackEnd.Tests
             Directory.CreateDirectory(d);
             foreach (string s in subDirs) Directory.CreateDirectory(Path.Combine(d, s));
             return d;
-        }
-    }
-
-    public static class Priv
-    {
-        const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-        public static T Get<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, All).GetValue(o);
-        }
-
-        public static void Call(object o, string name)
-        {
-            o.GetType().GetMethod(name, All).Invoke(o, new object[] { o, EventArgs.Empty });
         }
     }
 }

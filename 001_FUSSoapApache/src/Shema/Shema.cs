@@ -174,19 +174,12 @@ namespace FUSSoapApache.Shema
         public SalesBookIdentifierType ReferenceSalesBookIdentifier;
     }
 
+    /// <summary>The same reference as on a receipt, under the name the receipt-book path uses.</summary>
     [XmlType(Namespace = ShemaNs.Fu)]
-    public class SalesBookTypeReferenceInvoice
-    {
-        public string ReferenceInvoiceIssueDateTime;
-        public IdentifierType ReferenceInvoiceIdentifier;
-    }
+    public class SalesBookTypeReferenceInvoice : InvoiceTypeReferenceInvoice { }
 
     [XmlType(Namespace = ShemaNs.Fu)]
-    public class SalesBookTypeReferenceSalesBook
-    {
-        public string ReferenceSalesBookIssueDate;
-        public SalesBookIdentifierType ReferenceSalesBookIdentifier;
-    }
+    public class SalesBookTypeReferenceSalesBook : InvoiceTypeReferenceSalesBook { }
 
     [XmlType(Namespace = ShemaNs.Fu)]
     public class BusinessPremiseType
