@@ -51,7 +51,6 @@ namespace PRNAndroid
         public void ChoosePrinter()
         {
             PrintDialog pd = new PrintDialog();
-            pd.PrinterSettings = new System.Drawing.Printing.PrinterSettings();
             if (pd.ShowDialog() == DialogResult.OK)
                 PrinterName = pd.PrinterSettings.PrinterName;
         }
@@ -63,15 +62,11 @@ namespace PRNAndroid
             di.pDocName = docName;
             di.pDataType = "RAW";
             if (!OpenPrinter(PrinterName, out hPrinter, IntPtr.Zero))
-            {
-                MessageBox.Show("Error open printer: " + PrinterName);
                 return false;
-            }
             if (StartDocPrinter(hPrinter, 1, di) && StartPagePrinter(hPrinter))
                 return true;
             ClosePrinter(hPrinter);
             hPrinter = IntPtr.Zero;
-            MessageBox.Show("Error start document on printer: " + PrinterName);
             return false;
         }
 
