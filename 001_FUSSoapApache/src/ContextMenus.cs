@@ -63,7 +63,7 @@ namespace FUSSoapApache
             {
                 ExchangeParameters.iPwdCall = 1;
                 isPuPassword1Loader = true;
-                new PU_PWD().ShowDialog();
+                using (PU_PWD pwd = new PU_PWD()) pwd.ShowDialog();
                 isPuPassword1Loader = false;
             }
         }
@@ -74,7 +74,7 @@ namespace FUSSoapApache
             {
                 ExchangeParameters.iPwdCall = 44;
                 isPuPassword2Loader = true;
-                new PU_PWD().ShowDialog();
+                using (PU_PWD pwd = new PU_PWD()) pwd.ShowDialog();
                 isPuPassword2Loader = false;
             }
         }
@@ -85,7 +85,7 @@ namespace FUSSoapApache
             {
                 ExchangeParameters.iPwdCall = 4;
                 isPuPassword4Loader = true;
-                new PU_PWD().ShowDialog();
+                using (PU_PWD pwd = new PU_PWD()) pwd.ShowDialog();
                 isPuPassword4Loader = false;
             }
         }
@@ -101,7 +101,7 @@ namespace FUSSoapApache
             if (!isAboutLoaded)
             {
                 isAboutLoaded = true;
-                new AboutBox().ShowDialog();
+                using (AboutBox about = new AboutBox()) about.ShowDialog();
                 isAboutLoaded = false;
             }
         }

@@ -38,6 +38,7 @@ namespace FUSSoapApache
                 {
                     PU_CONFIG F3 = new PU_CONFIG();
                     F3.ShowDialog();
+                    F3.Dispose();
                 }
                 else
                     MessageBox.Show("Vnesli ste napačno geslo");

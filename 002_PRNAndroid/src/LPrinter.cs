@@ -50,9 +50,9 @@ namespace PRNAndroid
         /// <summary>Shows the print dialog; the chosen printer becomes PrinterName.</summary>
         public void ChoosePrinter()
         {
-            PrintDialog pd = new PrintDialog();
-            if (pd.ShowDialog() == DialogResult.OK)
-                PrinterName = pd.PrinterSettings.PrinterName;
+            using (PrintDialog pd = new PrintDialog())
+                if (pd.ShowDialog() == DialogResult.OK)
+                    PrinterName = pd.PrinterSettings.PrinterName;
         }
 
         /// <summary>Opens PrinterName and starts a raw document and its page.</summary>

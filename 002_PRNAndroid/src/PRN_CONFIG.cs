@@ -348,6 +348,7 @@ namespace PRNAndroid
             {
                 txtImage.Text = open.FileName;
             }
+            open.Dispose();
             // If the dialog is cancelled, the path already in the text box is loaded again. An
             // empty box leaves the current image as it is.
             string filename = txtImage.Text.Trim();

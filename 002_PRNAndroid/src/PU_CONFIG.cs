@@ -146,6 +146,7 @@ namespace PRNAndroid
             // ShowDialog blocks until the dialog closes. The text box is then refilled from rpar,
             // so it shows whatever the dialog left in the slot.
             pc.ShowDialog();
+            pc.Dispose();
             txtPrn1.Text = rpar.Prn1PrinterName;
         }
 
@@ -154,6 +155,7 @@ namespace PRNAndroid
             PRN_CONFIG pc = new PRN_CONFIG();
             pc.sPrn = "PRN2";
             pc.ShowDialog();
+            pc.Dispose();
             txtPrn2.Text = rpar.Prn2PrinterName;
         }
 
@@ -162,6 +164,7 @@ namespace PRNAndroid
             PRN_CONFIG pc = new PRN_CONFIG();
             pc.sPrn = "PRN3";
             pc.ShowDialog();
+            pc.Dispose();
             txtPrn3.Text = rpar.Prn3PrinterName;
         }
         private void btnPrn4_Click(object sender, EventArgs e)
@@ -169,6 +172,7 @@ namespace PRNAndroid
             PRN_CONFIG pc = new PRN_CONFIG();
             pc.sPrn = "PRN4";
             pc.ShowDialog();
+            pc.Dispose();
             txtPrn4.Text = rpar.Prn4PrinterName;
         }
         private void btnPrn5_Click(object sender, EventArgs e)
@@ -176,6 +180,7 @@ namespace PRNAndroid
             PRN_CONFIG pc = new PRN_CONFIG();
             pc.sPrn = "PRN5";
             pc.ShowDialog();
+            pc.Dispose();
             txtPrn5.Text = rpar.Prn5PrinterName;
         }
         private void btnPrn6_Click(object sender, EventArgs e)
@@ -183,6 +188,7 @@ namespace PRNAndroid
             PRN_CONFIG pc = new PRN_CONFIG();
             pc.sPrn = "PRN6";
             pc.ShowDialog();
+            pc.Dispose();
             txtPrn6.Text = rpar.Prn6PrinterName;
         }
 
@@ -191,6 +197,7 @@ namespace PRNAndroid
             PRN_CONFIG pc = new PRN_CONFIG();
             pc.sPrn = "PRN7";
             pc.ShowDialog();
+            pc.Dispose();
             txtPrn7.Text = rpar.Prn7PrinterName;
         }
     }

@@ -38,7 +38,7 @@ namespace PUSSoapApache
             {
                 ExportParams.iPwdCall = 1;
                 isPuPassword1Loader = true;
-                new PU_PWD().ShowDialog();
+                using (PU_PWD pwd = new PU_PWD()) pwd.ShowDialog();
                 isPuPassword1Loader = false;
             }
         }

@@ -38,6 +38,7 @@ namespace PUSSoapApache
                 {
                     PU_CONFIG F3 = new PU_CONFIG();
                     F3.ShowDialog();
+                    F3.Dispose();
                 }
                 else
                     MessageBox.Show("Wrong password");

@@ -133,14 +133,24 @@ namespace BackEnd.Tests
             Assert.Equal(0, ExportParams.iPwdCall);
         }
 
+        /// <summary>
+        /// A wrong password shows only a message; the right one then opens the settings. Each
+        /// window is disposed once closed: under Mono the finalizer of a closed, undisposed window
+        /// lays out its owner after the owner's fonts are freed, and that ends the process.
+        /// </summary>
         [Fact]
-        public void ConfigurationWithWrongPasswordDoesNotOpenSettings()
+        public void ConfigurationWithWrongThenRightPasswordDisposesItsWindows()
         {
             RegistryParams.PwdConfig = "tajna";
             ContextMenuStrip menu = new ContextMenus().Create();
             var opened = Ui.ThroughPassword(menu, "Configuration", "kriva", f => { });
             Assert.Equal(2, opened.Count);
             Assert.Contains("MessageBox", opened[1].GetType().Name);
+            opened.AddRange(Ui.ThroughPassword(menu, "Configuration", "tajna", f => { }));
+            Assert.Equal(new[] { "PU_PWD", "PU_PWD", "PU_CONFIG" },
+                opened.Where(f => f.IsDisposed).Select(f => f.GetType().Name));
+            opened = null;
+            for (int i = 0; i < 3; i++) { GC.Collect(); GC.WaitForPendingFinalizers(); }
         }
 
         [Fact]
