@@ -16,12 +16,15 @@ namespace FUSSoapApache
         public byte[] buffer = new byte[BufferSize];
         // Received data string.
         public StringBuilder ReceivedText = new StringBuilder();
+        // Keeps a multi-byte character that is split between two reads.
+        public Decoder decoder = Encoding.UTF8.GetDecoder();
     }
 
     public class AsynchronousSocketListener
     {
         // Thread signal.
         public static ManualResetEvent allDone = new ManualResetEvent(false);
+        private static readonly object msgLock = new object();
 
         public AsynchronousSocketListener()
         {
@@ -83,31 +86,41 @@ namespace FUSSoapApache
             StateObject state = (StateObject)ar.AsyncState;
             Socket handler = state.workSocket;
 
-            // Read data from the client socket. 
-            int bytesRead = handler.EndReceive(ar);
-
-            if (bytesRead > 0)
+            try
             {
-                // There  might be more data, so store the data received so far.
-                state.ReceivedText.Append(Encoding.UTF8.GetString(
-                    state.buffer, 0, bytesRead));
+                // Read data from the client socket. 
+                int bytesRead = handler.EndReceive(ar);
 
-                // Check for end-of-file tag. If it is not there, read
-                // more data.
-                content = state.ReceivedText.ToString();
-                if (content.IndexOf("<EOF>") > -1)
+                if (bytesRead > 0)
                 {
-                    // All the data has been read from the 
-                    // client. Process it and send the reply back.
+                    // There  might be more data, so store the data received so far.
+                    char[] chars = new char[state.decoder.GetCharCount(state.buffer, 0, bytesRead)];
+                    state.decoder.GetChars(state.buffer, 0, bytesRead, chars, 0);
+                    state.ReceivedText.Append(chars);
 
-                    Send(handler, content.Replace("<EOF>", ""));
+                    // Check for end-of-file tag. If it is not there, read
+                    // more data.
+                    content = state.ReceivedText.ToString();
+                    if (content.IndexOf("<EOF>") > -1)
+                    {
+                        // All the data has been read from the 
+                        // client. Process it and send the reply back.
+
+                        Send(handler, content.Replace("<EOF>", ""));
+                    }
+                    else
+                    {
+                        // Not all data received. Get more.
+                        handler.BeginReceive(state.buffer, 0, StateObject.BufferSize, 0,
+                        new AsyncCallback(ReadCallback), state);
+                    }
                 }
-                else
-                {
-                    // Not all data received. Get more.
-                    handler.BeginReceive(state.buffer, 0, StateObject.BufferSize, 0,
-                    new AsyncCallback(ReadCallback), state);
-                }
+                else handler.Close();
+            }
+            catch (Exception ex)
+            {
+                AppHelpers.TrcLogA("DRCE", "ReadCallback()-Exception: " + ex.ToString());
+                handler.Close();
             }
         }
         private static void Send(Socket handler, String data_in)
@@ -115,9 +128,13 @@ namespace FUSSoapApache
             // Convert the string data to byte data using UTF-8 encoding.
 
             AppHelpers.TrcLogA("DSND", String.Format("ReadCallback(): Read {0} bytes from socket: Data : {1}", data_in.Length, data_in));
-            FUSSoapApache.Fiscalization.Razno.SendOneInMsg(data_in);
-
-            String data = AppParameters.sRetMsg;
+            String data;
+            // The message handlers keep their data in static fields, so one message at a time.
+            lock (msgLock)
+            {
+                FUSSoapApache.Fiscalization.Razno.SendOneInMsg(data_in);
+                data = AppParameters.sRetMsg;
+            }
 
             AppHelpers.TrcLogA("DRET", String.Format("Message out: {0}", data));
 

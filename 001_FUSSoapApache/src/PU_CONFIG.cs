@@ -72,14 +72,14 @@ namespace FUSSoapApache
         /// </summary>
         private void RegisterInStartup(bool isChecked, string sAppName)
         {
-            RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+            RegistryKey registryKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
             if (isChecked)
             {
                 registryKey.SetValue(sAppName, Application.ExecutablePath);
             }
             else
             {
-                registryKey.DeleteValue(sAppName);
+                registryKey.DeleteValue(sAppName, false);
             }
             registryKey.Close();
         }
@@ -95,10 +95,9 @@ namespace FUSSoapApache
                var app =  (string)registryKey.GetValue(sAppName, "");
                if (app.Length == 0)
                   bRet = false;
+               registryKey.Close();
             }
             else bRet = false;
-
-            registryKey.Close();
 
             return bRet;
         }

@@ -56,9 +56,6 @@ namespace FUSSoapApache
                 RegParams.EncodedPwdConfig = (string)reg_key.GetValue("PwdConfig", "");
                 if (RegParams.EncodedPwdConfig.Length > 0) 
                     RegParams.PwdConfig = AppHelpers.HexToStr(AppHelpers.DecodeFom(RegParams.EncodedPwdConfig));
-                // An empty stored value, or one that decodes to empty, falls back to PwdDefault.
-                if (RegParams.PwdConfig.Length == 0)
-                    RegParams.PwdConfig = RegParams.PwdDefault;
 
                 string ss = (string)reg_key.GetValue("sPort", "41747");
                 // TryParse sets the out field to 0 on failure, so the explicit 41747 is needed for
@@ -67,6 +64,10 @@ namespace FUSSoapApache
 
                 reg_key.Close();
             }
+            // A missing key, an empty stored value, or one that decodes to empty, falls back to
+            // PwdDefault.
+            if (RegParams.PwdConfig.Length == 0)
+                RegParams.PwdConfig = RegParams.PwdDefault;
 
             ///// Samo jedna instanca programa
             Process proc = Process.GetCurrentProcess();

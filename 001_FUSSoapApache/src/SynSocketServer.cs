@@ -34,38 +34,43 @@ namespace FUSSoapApache
                 sListener.Bind(ipEndPoint);
                 sListener.Listen(10);
 
-                //Начинаем слушать соединения
-                Socket listener = sListener.Accept();
-
-
                 AppHelpers.TrcLogA("DBEG", "Waiting for a connection...");
 
                 while (true)
                 {
+                    //Начинаем слушать соединения
+                    Socket listener = sListener.Accept();
+
                     data = string.Empty;
-
-                    while (true)
+                    try
                     {
-                        //Program is suspended while waiting for incoming data
-                        int numByte = listener.Receive(buffer);
-                        if (numByte == 0) break;
-                        datain = Encoding.Default.GetString(buffer, 0, numByte);
-                        data += datain;
+                        while (true)
+                        {
+                            //Program is suspended while waiting for incoming data
+                            int numByte = listener.Receive(buffer);
+                            if (numByte == 0) break;
+                            datain = Encoding.Default.GetString(buffer, 0, numByte);
+                            data += datain;
 
-                        AppHelpers.TrcLogA("DREC", datain);
-                        if (data.IndexOf("<EOF>") > -1) break;
+                            AppHelpers.TrcLogA("DREC", datain);
+                            if (data.IndexOf("<EOF>") > -1) break;
+                        }
+
+                        byte[] msg;
+                        msg = Encoding.Default.GetBytes(data);
+
+
+                        AppHelpers.TrcLogA("DECH", data);
+
+                        SendDataToClent(listener, data);
+                        listener.Shutdown(SocketShutdown.Both);
                     }
-
-                    byte[] msg;
-                    msg = Encoding.Default.GetBytes(data);
-
-
-                    AppHelpers.TrcLogA("DECH", data);
-
-                    SendDataToClent(listener, data);
+                    catch (SocketException ex) { AppHelpers.TrcLogA("DERR", ex.ToString()); }
+                    finally { listener.Close(); }
                 }
             }
             catch (Exception ex) { AppHelpers.TrcLogA("DERR", ex.ToString()); }
+            finally { sListener.Close(); }
         }
         public static void SendDataToClent(Socket handler, string data)
         {

@@ -355,9 +355,11 @@ namespace PRNAndroid
             if (filename.Length > 0)
             {
                 // Image.FromFile keeps the file open while the image is in use, and a file that is
-                // not a valid image throws here.
+                // not a valid image throws here. The image shown before is released.
                 Image bm = Image.FromFile(filename);
+                Image old = imgTest.Image;
                 imgTest.Image = bm;
+                if (old != null) old.Dispose();
                 imgTest.Height = bm.Height;
                 imgTest.Width = bm.Width;
                 lblResolution.Text = bm.Height.ToString() + "X" + bm.Width.ToString();

@@ -68,19 +68,19 @@ namespace PRNAndroid
         }
 
         /// <summary>
-        /// The Run key must already exist, or OpenSubKey returns null. DeleteValue throws if the
-        /// named value is absent.
+        /// CreateSubKey opens the Run key, or makes it when it is missing. Removing a value that is
+        /// already absent does nothing.
         /// </summary>
         private void RegisterInStartup(bool isChecked, string sAppName)
         {
-            RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+            RegistryKey registryKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
             if (isChecked)
             {
                 registryKey.SetValue(sAppName, Application.ExecutablePath);
             }
             else
             {
-                registryKey.DeleteValue(sAppName);
+                registryKey.DeleteValue(sAppName, false);
             }
             registryKey.Close();
         }

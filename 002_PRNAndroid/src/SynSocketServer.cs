@@ -36,27 +36,31 @@ namespace PRNAndroid
                     Socket listener = sListener.Accept();
 
                     data = string.Empty;
-
-                    while (true)
+                    try
                     {
-                        //Program is suspended while waiting for incoming data
-                        int numByte = listener.Receive(buffer);
-                        if (numByte == 0) break;
-                        datain = Encoding.Default.GetString(buffer, 0, numByte);
-                        data += datain;
+                        while (true)
+                        {
+                            //Program is suspended while waiting for incoming data
+                            int numByte = listener.Receive(buffer);
+                            if (numByte == 0) break;
+                            datain = Encoding.Default.GetString(buffer, 0, numByte);
+                            data += datain;
 
-                        utt.TrcLogA("DREC", datain);
-                        if (data.IndexOf("<EOF>") > -1) break;
+                            utt.TrcLogA("DREC", datain);
+                            if (data.IndexOf("<EOF>") > -1) break;
+                        }
+
+                        utt.TrcLogA("DECH", data);
+
+                        SendDataToClent(listener, data);
+                        listener.Shutdown(SocketShutdown.Both);
                     }
-
-                    utt.TrcLogA("DECH", data);
-
-                    SendDataToClent(listener, data);
-                    listener.Shutdown(SocketShutdown.Both);
-                    listener.Close();
+                    catch (SocketException ex) { utt.TrcLogA("DERR", ex.ToString()); }
+                    finally { listener.Close(); }
                 }
             }
             catch (Exception ex) { utt.TrcLogA("DERR", ex.ToString()); }
+            finally { sListener.Close(); }
         }
         public static void SendDataToClent(Socket handler, string data)
         {

@@ -80,16 +80,15 @@ namespace PUSSoapApache
         {
             // Opened writable on the per-user Run key, so autostart applies only to the current
             // Windows user.
-            RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+            RegistryKey registryKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run");
             if (isChecked)
             {
                 registryKey.SetValue(sAppName, Application.ExecutablePath);
             }
             else
             {
-                // DeleteValue without a throwOnMissingValue argument throws ArgumentException when
-                // the value does not exist.
-                registryKey.DeleteValue(sAppName);
+                // A value that is already absent is left as it is.
+                registryKey.DeleteValue(sAppName, false);
             }
             registryKey.Close();
         }

@@ -113,7 +113,7 @@ namespace PUSSoapApache
             this.textPwd.PasswordChar = '*';
             this.textPwd.Size = new System.Drawing.Size(147, 26);
             this.textPwd.TabIndex = 1;
-            this.textPwd.Text = "demo-pwd";
+            this.textPwd.Text = "";
             this.textPwd.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.textPwd.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textPwd_KeyPress);
             // 

@@ -234,8 +234,6 @@ namespace PUSSoapApache
             { System.IO.Directory.CreateDirectory(ExportParams.sLogDir); }
 
             RegistryParams.PwdDefault = "demo";
-            // Reset so that a missing registry key leaves the password empty rather than set to
-            // the default. The demo fallback applies only when the key exists.
             RegistryParams.EncodedPwdConfig = ""; RegistryParams.PwdConfig = "";
             RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\MIVAREL\PUSOAP\VER.01");
             if (key != null)
@@ -247,12 +245,6 @@ namespace PUSSoapApache
                     // HexToStr.
                     RegistryParams.PwdConfig = utt.HexToStr(utt.DecodeFom(RegistryParams.EncodedPwdConfig));
                 }
-                // A decode that yields an empty string also falls back to PwdDefault.
-                if (RegistryParams.PwdConfig.Length == 0)
-                {
-                    RegistryParams.PwdConfig = RegistryParams.PwdDefault; 
-                }
-
                 string s1;
                 s1 = (string)key.GetValue("sPort", "41272");
                 // TryParse sets iPort to 0 on failure, so the explicit reset to 41272 is needed. A
@@ -262,6 +254,11 @@ namespace PUSSoapApache
 
                 key.Close();
 
+            }
+            // A missing key, or a decode that yields an empty string, falls back to PwdDefault.
+            if (RegistryParams.PwdConfig.Length == 0)
+            {
+                RegistryParams.PwdConfig = RegistryParams.PwdDefault; 
             }
 
             // Provjera je li vec instaniran program

@@ -120,6 +120,37 @@ namespace BackEnd.Tests
                 Assert.Equal("ERROR missing IDŠT PHP format??", Ask(Msg("IDST12345678")));
         }
 
+        [Fact]
+        public void ClientsAtTheSameTimeGetTheirOwnAnswers()
+        {
+            string receipt = Msg(D140("0"), D141, D144, D146, IDST, DZOI);
+            for (int round = 0; round < 10; round++)
+            {
+                System.Threading.Tasks.Task<string>[] asks = Enumerable.Range(0, 20)
+                    .Select(i => System.Threading.Tasks.Task.Run(() => Ask(i % 2 == 0 ? receipt : Msg("IDST12345678")))).ToArray();
+                for (int i = 0; i < asks.Length; i++)
+                    if (i % 2 == 0) Assert.Equal("PP1BL1123", Text(Xml(asks[i].Result), "fu:Invoice/fu:InvoiceIdentifier"));
+                    else Assert.Equal("ERROR missing IDŠT PHP format??", asks[i].Result);
+            }
+        }
+
+        [Fact]
+        public void CharacterSplitBetweenTwoReadsStaysWhole()
+        {
+            // "D177x" is 5 bytes, so byte 1024, where the first read ends, falls inside a 2-byte Š.
+            string name = "x" + new string('Š', 700);
+            XmlElement r = Xml(Ask(Msg(new[] { "D177" + name, "D169" + Idst + "PP2", "D173A", "D174" + "2018-07-10", IDST })));
+            Assert.Equal(name, Text(r, "fu:BusinessPremise/fu:SoftwareSupplier/fu:NameForeign"));
+        }
+
+        [Fact]
+        public void SynchronousServerAnswersClientsInARow()
+        {
+            int sync = Net.Listen(new synsocketserver().StartListening);
+            Assert.Equal(Msg("IDST12345678"), Net.Send(sync, Msg("IDST12345678"), Encoding.Default));
+            Assert.Equal(Msg("second"), Net.Send(sync, Msg("second"), Encoding.Default));
+        }
+
         [Theory]
         [InlineData("ERROR missing IDŠT PHP format??", "IDST12345678")]
         [InlineData("ERROR DZOI Apache from ??", "")]

@@ -42,6 +42,15 @@ namespace BackEnd.Tests
             Assert.Equal(2, opened.Count);
             Assert.IsType<PU_PWD>(opened[0]);
             Assert.Contains("MessageBox", opened[1].GetType().Name);
+
+            // Confirmed with nothing typed: the prompt holds no password of its own.
+            RegParams.PwdConfig = "demo-pwd";
+            opened = Ui.Modal(() => Ui.MenuItem(menu, "Nastavitve").PerformClick(), f =>
+            {
+                if (f is PU_PWD) Ui.Click(f, "buttonPwd"); else f.Close();
+            });
+            Assert.Equal(2, opened.Count);
+            Assert.Contains("MessageBox", opened[1].GetType().Name);
         }
 
         [Fact]
@@ -108,6 +117,9 @@ namespace BackEnd.Tests
                     Assert.True(Directory.Exists(Path.Combine(root, "FU-LOG")));
                     string reply = Net.Send(ip, port, FusTests.Msg("D140" + "0C" + FusTests.Idst + "2018-07-10T10:20:30", "IDST12345678"), Encoding.UTF8);
                     Assert.Equal("ERROR missing IDŠT PHP format??", reply);
+
+                    Net.ResetInMessage(ip, port);
+                    Assert.Equal(reply, Net.Send(ip, port, FusTests.Msg("IDST12345678"), Encoding.UTF8));
                 }
                 finally { p.Kill(); }
             }

@@ -71,6 +71,19 @@ namespace BackEnd.Tests
             }
         }
 
+        /// <summary>A client that resets its connection in the middle of a message.</summary>
+        public static void ResetInMessage(IPAddress ip, int port)
+        {
+            using (Socket c = new Socket(ip.AddressFamily, SocketType.Stream, ProtocolType.Tcp))
+            {
+                c.Connect(ip, port);
+                c.Send(Encoding.UTF8.GetBytes("D1"));
+                Thread.Sleep(500);
+                c.LingerState = new LingerOption(true, 0);
+            }
+            Thread.Sleep(1000);
+        }
+
         public static void WaitFor(Func<bool> cond, int ms)
         {
             DateTime end = DateTime.Now.AddMilliseconds(ms);

@@ -194,6 +194,8 @@ namespace BackEnd.Tests
                     foreach (string dir in new[] { "PU-IN", "PU-OUT", "PU-LOG" })
                         Assert.True(Directory.Exists(Path.Combine(root, dir)), dir);
                     Assert.Equal("račun<EOF>", Net.Send(ip, p, "račun<EOF>", Encoding.Default));
+                    Net.ResetInMessage(ip, p);
+                    Assert.Equal("račun<EOF>", Net.Send(ip, p, "račun<EOF>", Encoding.Default));
                 }
                 finally { proc.Kill(); }
             }

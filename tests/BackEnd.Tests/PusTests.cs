@@ -185,6 +185,8 @@ namespace BackEnd.Tests
                     foreach (string dir in new[] { "PU-IN", "PU-OUT", "PU-LOG" })
                         Assert.True(Directory.Exists(Path.Combine(root, dir)), dir);
                     Assert.Equal(Refused, Net.Send(ip, p, string.Join(";", Receipt) + ";<EOF>", Encoding.UTF8));
+                    Net.ResetInMessage(ip, p);
+                    Assert.Equal(Refused, Net.Send(ip, p, string.Join(";", Receipt) + ";<EOF>", Encoding.UTF8));
                 }
                 finally { proc.Kill(); }
             }

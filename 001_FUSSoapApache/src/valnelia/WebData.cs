@@ -37,7 +37,7 @@ namespace valnelia
                         break;
                     }
                     ms.Write(buffer, 0, i);
-                    args.downloaded = i;
+                    args.downloaded += i;
                     args.total = totalSize;
 
                     if (bytesDownloaded != null) bytesDownloaded(args);
@@ -89,7 +89,7 @@ namespace valnelia
                         break;
                     }
                     ms.Write(buffer, 0, i);
-                    args.downloaded = i;
+                    args.downloaded += i;
                     args.total = totalSize;
 
                     if (bytesDownloaded != null) bytesDownloaded(args);

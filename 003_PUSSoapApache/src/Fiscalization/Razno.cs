@@ -1220,7 +1220,7 @@ public static void CallPprostor()
             System.Text.StringBuilder mySB = new System.Text.StringBuilder();
             mySB.Append("<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\" " +
 				"xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" " +
-				"xmlns:xsi=\"http://www.w3.org/2001/XMLSchemainstance\">");
+				"xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\">");
             mySB.Append("<soapenv:Body>");
 
             mySB.Append(string.Format("<{0}", dokument.DocumentElement.Name));
