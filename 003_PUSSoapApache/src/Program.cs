@@ -112,7 +112,7 @@ namespace PUSSoapApache
         public static string ProknjBrojRac = "0";
     }
 
-    public static class VatRegistrationData
+    public static class InvoiceHeaderData
     {
     public static string Oib = "";
     public static bool USustPdv = false;
@@ -134,9 +134,9 @@ namespace PUSSoapApache
 
     }
 
-    public class ProfitBreakdown
+    public class ConsumptionTaxBreakdown
     {
-        public ProfitBreakdown()
+        public ConsumptionTaxBreakdown()
         { }
 
         public static string[] Stopa = new string[20];

@@ -155,10 +155,10 @@ namespace PUSSoapApache
             ReceiptFileData.OznPosPr = "";
             ReceiptFileData.OznNapUr = "";
             ReceiptFileData.ProknjBrojRac = "0";
-            VatRegistrationData.Oib = "";
-            VatRegistrationData.USustPdv = false;
-            VatRegistrationData.DatVrijeme = "";
-            VatRegistrationData.OznSlijed = "";
+            InvoiceHeaderData.Oib = "";
+            InvoiceHeaderData.USustPdv = false;
+            InvoiceHeaderData.DatVrijeme = "";
+            InvoiceHeaderData.OznSlijed = "";
             xspec.IznosOslobPdvSpecified = false;
             xspec.IznosOslobPdv = "";
             xspec.IznosMarzaSpecified = false;

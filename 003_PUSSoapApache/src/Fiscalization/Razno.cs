@@ -207,24 +207,24 @@ namespace PUSSoapApache.Fiscalization
       }
 
       // D101: OIB poreznog obveznika 
-      VatRegistrationData.Oib = line.Substring(4, 11).Trim();
+      InvoiceHeaderData.Oib = line.Substring(4, 11).Trim();
 
       // D101 : true = U sustavu PDV; false = U sustavu PNP;
       if (line.Substring(15, 1) == "1")
       {
-        VatRegistrationData.USustPdv = true;
+        InvoiceHeaderData.USustPdv = true;
       }
       else
       {
-        VatRegistrationData.USustPdv = false;
+        InvoiceHeaderData.USustPdv = false;
       }
 
 
       // D101 : Oznaka slijednosti: P=Pos racuna na blagajni; N=Pos racuna sa napl.uredjaja;
-      VatRegistrationData.OznSlijed = line.Substring(16, 1).Trim();
+      InvoiceHeaderData.OznSlijed = line.Substring(16, 1).Trim();
 
       // D101 : Datum i vrijeme izdavanja racuna
-      VatRegistrationData.DatVrijeme = line.Substring(17, 19).Trim();
+      InvoiceHeaderData.DatVrijeme = line.Substring(17, 19).Trim();
 
       return;
 
@@ -424,15 +424,15 @@ namespace PUSSoapApache.Fiscalization
       }
       // D111 : stopa PNP-a
       ExportParams.tmp1 = line.Substring(4, 6).Trim();
-      ProfitBreakdown.Stopa[ExportParams.iPP] = utt.StrDec(ExportParams.tmp1, 2);
+      ConsumptionTaxBreakdown.Stopa[ExportParams.iPP] = utt.StrDec(ExportParams.tmp1, 2);
 
       // D111 : osnovica PNP-a
       ExportParams.tmp1 = line.Substring(10, 15).Trim();
-      ProfitBreakdown.Osnovica[ExportParams.iPP] = utt.StrDec(ExportParams.tmp1, 2);
+      ConsumptionTaxBreakdown.Osnovica[ExportParams.iPP] = utt.StrDec(ExportParams.tmp1, 2);
 
       // D111 : iznos PNP-a
       ExportParams.tmp1 = line.Substring(25, line.Length - 25).Trim();
-      ProfitBreakdown.Iznos[ExportParams.iPP] = utt.StrDec(ExportParams.tmp1, 2);
+      ConsumptionTaxBreakdown.Iznos[ExportParams.iPP] = utt.StrDec(ExportParams.tmp1, 2);
 
       ExportParams.iPP += 1;
       return;
@@ -763,19 +763,19 @@ public static void SendOneInMsg(string sInMsg)
 	}
 
 	// The receipt OIB must be the same OIB that was checked against AuthToken.
-	if (VatRegistrationData.Oib.Length != 11 || VatRegistrationData.Oib != AppParams.TaxId)
+	if (InvoiceHeaderData.Oib.Length != 11 || InvoiceHeaderData.Oib != AppParams.TaxId)
 	{
 		AppParams.sRetMsg = "ERROR OIB nije ispravan. file/php ??";
 		return;
 	}
 
-	if (VatRegistrationData.OznSlijed.Length != 1)
+	if (InvoiceHeaderData.OznSlijed.Length != 1)
 	{
 		AppParams.sRetMsg = "ERROR Ne postoji oznaka slijednosti P ili N. ??";
 		return;
 	}
 
-	if (VatRegistrationData.DatVrijeme.Length != 19)
+	if (InvoiceHeaderData.DatVrijeme.Length != 19)
 	{
 		AppParams.sRetMsg = "ERROR Datum i vrijeme računa nisu ispravni ??";
 		return;
@@ -794,12 +794,12 @@ public static void SendOneInMsg(string sInMsg)
 
 
 	RacunType ri = new RacunType();
-		ri.Oib = VatRegistrationData.Oib;
-		ri.USustPdv = VatRegistrationData.USustPdv;
-		ri.DatVrijeme = VatRegistrationData.DatVrijeme;
+		ri.Oib = InvoiceHeaderData.Oib;
+		ri.USustPdv = InvoiceHeaderData.USustPdv;
+		ri.DatVrijeme = InvoiceHeaderData.DatVrijeme;
 
 		// Any sequence mark other than "P" is sent as N.
-		if (VatRegistrationData.OznSlijed == "P")
+		if (InvoiceHeaderData.OznSlijed == "P")
 		{
 			ri.OznSlijed = OznakaSlijednostiType.P;
 		}
@@ -844,9 +844,9 @@ public static void SendOneInMsg(string sInMsg)
 			{
 				PorezType pp = new PorezType();
 
-				pp.Stopa = ProfitBreakdown.Stopa[k];
-				pp.Osnovica = ProfitBreakdown.Osnovica[k];
-				pp.Iznos = ProfitBreakdown.Iznos[k];
+				pp.Stopa = ConsumptionTaxBreakdown.Stopa[k];
+				pp.Osnovica = ConsumptionTaxBreakdown.Osnovica[k];
+				pp.Iznos = ConsumptionTaxBreakdown.Iznos[k];
 
 				potrosPorez.Porez.Add(pp);
 				ri.Pnp = potrosPorez;
@@ -953,10 +953,10 @@ public static void SendOneInMsg(string sInMsg)
 
 		// check - FROM Server may be earlier than FROM CASH DESK 
 		bool xtNow = DateTime.TryParseExact(dtv, "dd.MM.yyyyTHH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out dtTest);
-		xt = DateTime.TryParseExact(VatRegistrationData.DatVrijeme, "dd.MM.yyyyTHH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out dtRec);
+		xt = DateTime.TryParseExact(InvoiceHeaderData.DatVrijeme, "dd.MM.yyyyTHH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out dtRec);
 
 		if (xtNow && xt && (dtRec > dtTest))
-			dtv = VatRegistrationData.DatVrijeme;
+			dtv = InvoiceHeaderData.DatVrijeme;
 
         
 		// create request
