@@ -91,7 +91,7 @@ namespace PRNAndroid
         /// </summary>
         private bool RegisterIsChecked(string sAppName)
         {
-            bool flag = true;
+            bool bRet = true;
             RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run\\");
             if (registryKey != null)
             {
@@ -99,15 +99,15 @@ namespace PRNAndroid
                 // unchecked.
                 if ((string)registryKey.GetValue(sAppName, "") == "")
                 {
-                    flag = false;
+                    bRet = false;
                 }
                 registryKey.Close();
             }
             else
             {
-                flag = false;
+                bRet = false;
             }
-            return flag;
+            return bRet;
         }
 
         /// <summary>

@@ -330,7 +330,7 @@ namespace PRNAndroid
     ///<summary>
     /// Pomocne varijable XML
     ///</summary>
-    public static class Xmxml
+    public static class XmlScanState
     {
         public static bool bInit = false;
         public static int iBeg = 0;
