@@ -1,6 +1,4 @@
 using System;
-
-using System;
 using System.Data;
 using System.Windows.Forms;
 using System.Data.OleDb;

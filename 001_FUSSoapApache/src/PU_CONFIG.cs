@@ -47,7 +47,7 @@ namespace FUSSoapApache
             textBoxPwdConfig.Text = RegParams.PwdConfig;   // password za pristup i update parametara
             // The value must lie in the designer range 1 to 64000, or setting it throws
             // ArgumentOutOfRangeException.
-            numPort.Value = (decimal)AppParameters.iPort;
+            numPort.Value = AppParameters.iPort;
         }
 
         private void button2_Click(object sender, System.EventArgs e)
@@ -114,10 +114,10 @@ namespace FUSSoapApache
                 // The stored form is EncodeTo applied to the hex of the plain text. Main reverses
                 // it with DecodeFom and then HexToStr, so both sides must keep the same order.
                 RegParams.EncodedPwdConfig = AppHelpers.EncodeTo(AppHelpers.StrToHex(RegParams.PwdConfig));
-                reg_key.SetValue("PwdConfig", (string)RegParams.EncodedPwdConfig);
+                reg_key.SetValue("PwdConfig", RegParams.EncodedPwdConfig);
                 // The port is stored as text. Main parses it with int.TryParse and falls back to
                 // 41747.
-                reg_key.SetValue("sPort", (string)AppParameters.iPort.ToString());
+                reg_key.SetValue("sPort", AppParameters.iPort.ToString());
                 reg_key.Close();
             }
             else MessageBox.Show("Error - problem sa Registry parametrima ??");

@@ -389,7 +389,7 @@ namespace PRNAndroid
                 var threshold = 127;
                 var index = 0;
                 double multiplier = 570;
-                double scale = (double)(multiplier / (double)bitmap.Width);
+                double scale = multiplier / bitmap.Width;
                 int xheight = (int)(bitmap.Height * scale);
                 int xwidth = (int)(bitmap.Width * scale);
                 var dimensions = xwidth * xheight;

@@ -25,7 +25,7 @@ namespace PRNAndroid
             this.textBoxPwdConfig.Text = rpar.PwdConfig;
             // NumericUpDown throws ArgumentOutOfRangeException if apar.iPort is outside the
             // designer range of 1 to 64000.
-            this.numPort.Value = (decimal)apar.iPort;
+            this.numPort.Value = apar.iPort;
 
 
             this.txtPrn1.Text = rpar.Prn1PrinterName;

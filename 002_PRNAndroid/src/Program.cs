@@ -17,7 +17,7 @@ namespace PRNAndroid
         [STAThread]
         static void Main()
         {
-            string sApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location); ;
+            string sApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
             rpar.AssemblyProduct = utt.GetAssembProduct();
             rpar.AssemblyVersion = utt.GetAssembVer();
