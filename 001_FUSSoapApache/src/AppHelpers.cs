@@ -928,7 +928,7 @@ namespace FUSSoapApache
             }
             catch (Exception e)
             {
-                sMsg = e.Message.ToString();
+                sMsg = e.Message;
             }
             return dbRetVal;
         }

@@ -21,11 +21,10 @@ namespace FUSSoapApache
             // устанавливаем локальную точку для сокета
 
             IPHostEntry ipHost = Dns.GetHostEntry(Dns.GetHostName());
-            IPAddress ipAddr = ip;
-            IPEndPoint ipEndPoint = new IPEndPoint(ipAddr, port);
+            IPEndPoint ipEndPoint = new IPEndPoint(ip, port);
 
             //создаем сокет Tcp/Ip
-            Socket sListener = new Socket(ipAddr.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+            Socket sListener = new Socket(ip.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 
             try
             {
@@ -55,10 +54,6 @@ namespace FUSSoapApache
                             AppHelpers.TrcLogA("DREC", datain);
                             if (data.IndexOf("<EOF>") > -1) break;
                         }
-
-                        byte[] msg;
-                        msg = Encoding.Default.GetBytes(data);
-
 
                         AppHelpers.TrcLogA("DECH", data);
 

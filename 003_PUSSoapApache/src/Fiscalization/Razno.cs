@@ -968,7 +968,7 @@ public static void SendOneInMsg(string sInMsg)
 
 		ZaglavljeType zb = new ZaglavljeType()
 		{
-			DatumVrijeme = dtv.ToString(),
+			DatumVrijeme = dtv,
             IdPoruke = Guid.NewGuid().ToString()
 		};
 
@@ -1021,7 +1021,7 @@ public static void SendOneInMsg(string sInMsg)
 			return;
 		}
 
-		AppParams.sRetMsg = jdoc.InnerXml.ToString();
+		AppParams.sRetMsg = jdoc.InnerXml;
 	} // SendOneInMsg
 
 
@@ -1202,7 +1202,7 @@ public static void CallPprostor()
 			return;
 		}
 
-		AppParams.sRetMsg = jdoc.InnerXml.ToString();
+		AppParams.sRetMsg = jdoc.InnerXml;
 
 }/* CallPprostor */
 
